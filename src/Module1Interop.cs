@@ -51,18 +51,16 @@ internal partial class Module1 {
 	/// Raises the module-load failure with the message held in the language-support handle and the
 	/// exception that caused it as the inner one.
 	/// </summary>
-	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	public extern static void ThrowModuleLoadException(
+	public static void ThrowModuleLoadException(
 		string _0,
-		System.Exception _1);
+		System.Exception _1) {
+		throw new Exception(_0, _1);
+	}
 
-	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	public extern static void ThrowModuleLoadException(
-		string _0);
+	public static void ThrowModuleLoadException(
+		string _0) {
+		throw new Exception(_0);
+	}
 
 	/// <summary>
 	/// Runs the native half of module startup. The managed load code reports failures through
@@ -77,21 +75,20 @@ internal partial class Module1 {
 	/// Used when cleanup after a failed load fails too, so both the first failure and the cleanup
 	/// failure reach the caller.
 	/// </summary>
-	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	public extern static void ThrowNestedModuleLoadException(
+	public static void ThrowNestedModuleLoadException(
 		System.Exception _0,
-		System.Exception _1);
+		System.Exception _1) {
+		throw new AggregateException("The C++ module failed to load, and the cleanup after the failure failed too.\n", Array.FindAll(new[] { _0, _1 }, e => e != null));
+	}
 
 	/// <summary>
 	/// The handler is raised when the app domain unloads. OnAppDomainUnload is registered here.
 	/// </summary>
-	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	public extern static void RegisterModuleUninitializer(
-		System.EventHandler _0);
+	public static void RegisterModuleUninitializer(
+		System.EventHandler _0) {
+		AppDomain.CurrentDomain.DomainUnload += _0;
+		AppDomain.CurrentDomain.ProcessExit += _0;
+	}
 
 	/// <summary>
 	/// Runs the C runtime exit processing without ending the process. OnExitCallback calls it only
@@ -271,6 +268,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// The int return is an HRESULT. The callers in this module do not check it.
 	/// </summary>
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe int CloseAsfWriter(
@@ -280,6 +278,7 @@ internal partial class Module1 {
 	/// The duration is passed as an unsigned 64-bit value. Callers widen the stream-writer duration
 	/// to ulong first.
 	/// </summary>
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe int SetWriterDuration(
@@ -290,6 +289,7 @@ internal partial class Module1 {
 	/// The last argument is marshalled as a one-byte bool to match the native bool. Without U1 it
 	/// would be sent as a four-byte BOOL.
 	/// </summary>
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe int InitializeAsfWriter(
@@ -320,6 +320,7 @@ internal partial class Module1 {
 	/// Builds the writer in caller-supplied storage and returns that same pointer, like a placement
 	/// constructor.
 	/// </summary>
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe VMSASFWriter* ConstructAsfWriter(
@@ -334,6 +335,7 @@ internal partial class Module1 {
 	public extern static unsafe int UuidCreate(
 		_GUID* _0);
 
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe uint GetWriterValue(
@@ -436,6 +438,7 @@ internal partial class Module1 {
 	/// Time arguments are unsigned 32-bit. Callers pass the start time divided by 10000 and a
 	/// duration that falls back to uint.MaxValue when it is zero.
 	/// </summary>
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe int WriteSample(
@@ -450,6 +453,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// Copies a header block into the writer. The int is its length in bytes.
 	/// </summary>
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe void SetHeader(
@@ -461,6 +465,7 @@ internal partial class Module1 {
 	/// The length is passed by pointer because the native side fills it in, while the byte pointer
 	/// receives the header.
 	/// </summary>
+	[DllImport(ThisAssembly.Native, SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public extern static unsafe void GetHeader(
