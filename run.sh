@@ -40,5 +40,5 @@ if [ "$job" = example ]; then
 	run "$out/bin/Example.exe"
 else
 	packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-	run "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe" "$out/bin/Tests.dll"
+	run "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe" "$out/bin/Tests.dll" -noshadow
 fi
