@@ -40,5 +40,9 @@ if [ "$job" = example ]; then
 	run "$out/bin/Example.exe"
 else
 	packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-	run "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe" "$out/bin/Tests.dll" -noshadow
+	rm -f "$out/results.xml"
+	status=0
+	run "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe" "$out/bin/Tests.dll" -noshadow -xml "$out/results.xml" || status=$?
+	grep -o '<assembly [^>]*>' "$out/results.xml" | sed 's/.* passed="\([0-9]*\)" failed="\([0-9]*\)".*/\1 passed, \2 failed/' || true
+	exit $status
 fi
