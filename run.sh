@@ -19,8 +19,8 @@ if [ -n "$arch" ] && ! command -v "$cc" >/dev/null || ! command -v mono >/dev/nu
 		${arch:+libc6:$arch zlib1g:$arch libgssapi-krb5-2:$arch gcc-${cc%-gcc} libc6-dev-$arch-cross} >/dev/null
 fi
 
-dotnet build tests/Tests.csproj -nologo -v q -clp:NoSummary -o "$out/bin"
-dotnet build example/Example.csproj -nologo -v q -clp:NoSummary -o "$out/bin"
+dotnet build tests/Tests.csproj -nologo -v q -o "$out/bin"
+dotnet build example/Example.csproj -nologo -v q -o "$out/bin"
 
 mono=$out/mono/usr/bin/mono-sgen
 if [ -n "$arch" ] && [ ! -x "$mono" ]; then

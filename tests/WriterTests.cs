@@ -23,6 +23,7 @@ public unsafe class WriterTests {
 
 		Assert.Equal(0, Module1.SetStreamTimes(&stream));
 		Assert.True(Writer(&stream) != null);
+		// The ASF writer keeps the sink it was given first.
 		Assert.True(*(VMSASFWriterSink**)Writer(&stream) == sink);
 		Assert.Equal(0, Module1.SetStreamHeader(&stream, header, 3, 0));
 		Assert.Equal(0, Module1.GetStreamHeader(&stream, copy, &length, 0));
