@@ -7,37 +7,37 @@ internal partial class Module1 {
 	/// Module instances loaded. InitializeModule raises it and OnAppDomainUnload lowers it.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static int cp;
+	internal static int ModuleCount;
 
 	/// <summary>
 	/// The per-process step is done.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool cm;
+	internal static bool ProcessInitialized;
 
 	/// <summary>
 	/// The native step is done.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool co;
+	internal static bool NativeInitialized;
 
 	/// <summary>
 	/// Native startup was run by this module, so its exit processing is this module's too.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool cs;
+	internal static bool OwnsNativeStartup;
 
 	/// <summary>
 	/// Encoded begin and end of the process exit list, and its capacity in entries.
 	/// </summary>
 	[FixedAddressValueType]
-	internal unsafe static void* cx;
+	internal unsafe static void* __onexitbegin_m;
 
 	[FixedAddressValueType]
-	internal unsafe static void* cy;
+	internal unsafe static void* __onexitend_m;
 
 	[FixedAddressValueType]
-	internal static uint cw;
+	internal static uint __exit_list_size_m;
 
 	/// <summary>
 	/// uint.MaxValue: native init never runs inside a DllMain here.
@@ -68,7 +68,7 @@ internal partial class Module1 {
 	/// The module has a per-process step: the process exit list.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool na() {
+	internal static bool HasProcessInitialization() {
 		return true;
 	}
 
@@ -76,18 +76,18 @@ internal partial class Module1 {
 	/// The module has a native step: its native startup.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool nb() {
+	internal static bool HasNativeInitialization() {
 		return true;
 	}
 
-	internal unsafe static void nr(b.LanguageSupport* t) {
+	internal unsafe static void RunInitializationSteps(b.LanguageSupport* t) {
 		if (!AppDomain.CurrentDomain.IsDefaultAppDomain() && ShouldRunManagedExit())
 		{
 			ThreadState = b.Progress.State.Started;
 			InitializeDefaultAppDomain(t);
 			ThreadState = b.Progress.State.Finished;
 		}
-		if (nb() && !co)
+		if (HasNativeInitialization() && !NativeInitialized)
 		{
 			SetHandleMessage((HandleSlot*)t, "The C++ module failed to load during native initialization.\n");
 			StartupState = b.Progress.State.Started;
@@ -96,16 +96,16 @@ internal partial class Module1 {
 				ThrowModuleLoadException(GetHandleMessage((HandleSlot*)t));
 			}
 			__native_startup_state = __enative_startup_state.Done;
-			cs = true;
-			co = true;
+			OwnsNativeStartup = true;
+			NativeInitialized = true;
 			StartupState = b.Progress.State.Finished;
 		}
-		if (na() && !cm)
+		if (HasProcessInitialization() && !ProcessInitialized)
 		{
 			SetHandleMessage((HandleSlot*)t, "The C++ module failed to load during process initialization.\n");
 			LoadState = b.Progress.State.Started;
 			_initatexit_m();
-			cm = true;
+			ProcessInitialized = true;
 			LoadState = b.Progress.State.Finished;
 		}
 		SetHandleMessage((HandleSlot*)t, "The C++ module failed to load during appdomain initialization.\n");
@@ -116,35 +116,35 @@ internal partial class Module1 {
 		RegisterUnloadEvents(t);
 	}
 
-	internal unsafe static void nd() {
+	internal unsafe static void InitializeDefaultAppDomainCore() {
 		KeepAliveCookie(null);
 	}
 
-	internal unsafe static void nu() {
-		if (cm || co)
+	internal unsafe static void UninitializeProcess() {
+		if (ProcessInitialized || NativeInitialized)
 		{
 			OnExitCallback(null);
 		}
 	}
 
-	internal static object oh() {
+	internal static object GetHandleObject() {
 		ValueType handle = GetHandleValue();
 		return handle == null ? null : ((GCHandle)handle).Target;
 	}
 
-	internal unsafe static void og(object o) {
+	internal unsafe static void SetHandleObject(object value) {
 		if (HandleValue == null)
 		{
-			HandleValue = GCHandle.ToIntPtr(GCHandle.Alloc(o)).ToPointer();
+			HandleValue = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 		}
 		else
 		{
 			GCHandle handle = (GCHandle)GetHandleValue();
-			handle.Target = o;
+			handle.Target = value;
 		}
 	}
 
-	internal unsafe static void oi() {
+	internal unsafe static void FreeHandleObject() {
 		if (HandleValue != null)
 		{
 			((GCHandle)GetHandleValue()).Free();
@@ -157,7 +157,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void _exit_callback() {
-		RunExitList(cw, cx, cy);
+		RunExitList(__exit_list_size_m, __onexitbegin_m, __onexitend_m);
 	}
 
 	/// <summary>

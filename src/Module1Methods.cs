@@ -67,7 +67,7 @@ internal partial class Module1 {
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldRunManagedExit() {
-		return (na() && !cm) || (nb() && !co && __native_startup_state == default(__enative_startup_state));
+		return (HasProcessInitialization() && !ProcessInitialized) || (HasNativeInitialization() && !NativeInitialized && __native_startup_state == default(__enative_startup_state));
 	}
 
 	internal static void ResetExitRegistered() {
@@ -102,7 +102,7 @@ internal partial class Module1 {
 	internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* t) {
 		// The message is set before the step so that a failure reports the stage it happened in.
 		SetHandleMessage((HandleSlot*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		nd();
+		InitializeDefaultAppDomainCore();
 	}
 
 	[DebuggerStepThrough]
@@ -120,16 +120,16 @@ internal partial class Module1 {
 	internal unsafe static int OnExitCallback(void* cookie) {
 		_exit_callback();
 		// Flags are cleared after the exit callback so that it still sees the state it expects.
-		cm = false;
+		ProcessInitialized = false;
 		// The C runtime exit and the native startup state reset happen only once native startup
 		// has been marked active.
-		if (cs)
+		if (OwnsNativeStartup)
 		{
 			_cexit();
 			__native_startup_state = default(__enative_startup_state);
-			cs = false;
+			OwnsNativeStartup = false;
 		}
-		co = false;
+		NativeInitialized = false;
 		return 0;
 	}
 
@@ -142,11 +142,11 @@ internal partial class Module1 {
 		{
 			// The decrement is taken before the callback, so that only the last module instance to
 			// leave runs the final teardown.
-			bool flag = Interlocked.Decrement(ref cp) == 0;
+			bool flag = Interlocked.Decrement(ref ModuleCount) == 0;
 			_app_exit_callback();
 			if (flag)
 			{
-				nu();
+				UninitializeProcess();
 			}
 		}
 	}
@@ -158,11 +158,11 @@ internal partial class Module1 {
 		// together with the original error.
 		try
 		{
-			bool flag = Interlocked.Decrement(ref cp) == 0;
+			bool flag = Interlocked.Decrement(ref ModuleCount) == 0;
 			RunAppExitCallback();
 			if (flag)
 			{
-				nu();
+				UninitializeProcess();
 			}
 		}
 		catch (Exception ex) when (ex is RuntimeWrappedException)
@@ -188,10 +188,10 @@ internal partial class Module1 {
 			// cannot leave the count and the flag out of step.
 			try {} finally
 			{
-				Interlocked.Increment(ref cp);
+				Interlocked.Increment(ref ModuleCount);
 				flag = true;
 			}
-			nr(t);
+			RunInitializationSteps(t);
 		}
 		catch (Exception ex) when (ex is RuntimeWrappedException)
 		{
@@ -269,7 +269,7 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasHandle() {
-		return oh() != null;
+		return GetHandleObject() != null;
 	}
 
 	[DebuggerStepThrough]
@@ -280,7 +280,7 @@ internal partial class Module1 {
 		{
 			object obj = new object();
 			HandleValue = null;
-			og(obj);
+			SetHandleObject(obj);
 			InitDepth = 0;
 		}
 		InitDepth++;
@@ -292,7 +292,7 @@ internal partial class Module1 {
 		bool result = false;
 		if (HasHandle())
 		{
-			Monitor.Enter(oh());
+			Monitor.Enter(GetHandleObject());
 			result = true;
 		}
 		return result;
@@ -304,7 +304,7 @@ internal partial class Module1 {
 		bool result = false;
 		if (HasHandle())
 		{
-			Monitor.Exit(oh());
+			Monitor.Exit(GetHandleObject());
 			result = true;
 		}
 		return result;
@@ -323,7 +323,7 @@ internal partial class Module1 {
 		// The object is released only when the depth returns to zero.
 		if (InitDepth == 0)
 		{
-			oi();
+			FreeHandleObject();
 		}
 	}
 
@@ -336,9 +336,9 @@ internal partial class Module1 {
 			// 128 bytes hold 32 four-byte entries, which matches the size 32. Both begin and end
 			// start at the same encoded pointer, so the list starts empty.
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			cx = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
-			cy = cx;
-			cw = 32u;
+			__onexitbegin_m = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size_m = 32u;
 			result = 1;
 		}
 		return result;

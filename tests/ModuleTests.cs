@@ -25,8 +25,8 @@ public unsafe class ModuleTests {
 		Assert.Equal(b.Progress.State.Finished, Module1.LoadState);
 		Assert.Equal(b.Progress.State.Finished, Module1.InitState);
 		Assert.Equal(__enative_startup_state.Done, Module1.__native_startup_state);
-		Assert.True(Module1.cm && Module1.co && Module1.cs);
-		Assert.Equal(32u, Module1.cw);
+		Assert.True(Module1.ProcessInitialized && Module1.NativeInitialized && Module1.OwnsNativeStartup);
+		Assert.Equal(32u, Module1.__exit_list_size_m);
 		Assert.Equal(32u, Module1.__exit_list_size_app_domain);
 		Assert.True(Module1.HasHandle());
 		Assert.Equal(2, Module1.InitDepth);
@@ -34,14 +34,14 @@ public unsafe class ModuleTests {
 		Append(ref Module1.__onexitend_app_domain, (delegate*<void>)&First);
 		Append(ref Module1.__onexitend_app_domain, null);
 		Append(ref Module1.__onexitend_app_domain, (delegate*<void>)&Second);
-		Append(ref Module1.cy, (delegate*<void>)&Process);
+		Append(ref Module1.__onexitend_m, (delegate*<void>)&Process);
 		Module1.OnAppDomainUnload(null, EventArgs.Empty);
 		Module1.OnAppDomainUnload(null, EventArgs.Empty);
 
 		Assert.Equal(new[] { "second", "first", "process" }, Calls);
-		Assert.False(Module1.cm || Module1.co || Module1.cs);
+		Assert.False(Module1.ProcessInitialized || Module1.NativeInitialized || Module1.OwnsNativeStartup);
 		Assert.Equal(__enative_startup_state.NotStarted, Module1.__native_startup_state);
-		Assert.Equal(0, Module1.cp);
+		Assert.Equal(0, Module1.ModuleCount);
 		Assert.Equal(0, Module1.InitDepth);
 		Assert.False(Module1.HasHandle());
 	}
