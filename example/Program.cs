@@ -20,7 +20,7 @@ internal static unsafe class Example {
 		Console.WriteLine($"  GetStreamHeader: {Module1.GetStreamHeader(&stream, headerCopy, &length, 0)}, {length} bytes, first 0x{headerCopy[0]:X2}");
 		Console.WriteLine($"  WriteStreamSample 1 s to 1.04 s: {Module1.WriteStreamSample(&stream, 1, 10000000, 10400000, sample, 4, 1, 0)}");
 		Console.WriteLine($"  WriteStreamSample at 0.5 s, no duration: {Module1.WriteStreamSample(&stream, 1, 5000000, 5000000, sample, 4, 0, 0)}");
-		Console.WriteLine($"  samples counted: {*(int*)((byte*)&stream + 56)}, recorded up to {Module1.pv(&stream)} ms");
+		Console.WriteLine($"  samples counted: {*(int*)((byte*)&stream + 56)}, recorded up to {Module1.GetStreamDuration(&stream)} ms");
 		Console.WriteLine($"  SetStreamTimes: {Module1.SetStreamTimes(&stream)}");
 		Console.WriteLine($"  CloseStreams: {Module1.CloseStreams(&stream)}");
 
@@ -29,7 +29,7 @@ internal static unsafe class Example {
 		Module1.ConstructFileWriter(&file);
 		Console.WriteLine($"  FinishFileWriter: {Module1.FinishFileWriter(&file)}");
 		Console.WriteLine($"  WriteFileSample 2 s to 2.5 s: {Module1.WriteFileSample(&file, 1, 20000000, 25000000, sample, 4, 1, 0)}");
-		Console.WriteLine($"  samples counted: {*(int*)((byte*)&file + 68)}, recorded up to {Module1.sf(&file)} ms");
+		Console.WriteLine($"  samples counted: {*(int*)((byte*)&file + 68)}, recorded up to {Module1.GetFileDuration(&file)} ms");
 		Console.WriteLine($"  FinishFileWriter: {Module1.FinishFileWriter(&file)}");
 		Console.WriteLine($"  CloseFileStreams: {Module1.CloseFileStreams(&file)}");
 

@@ -199,14 +199,14 @@ internal partial class Module1 {
 	/// <summary>
 	/// Creates stream writer i over sink i.
 	/// </summary>
-	internal unsafe static void ps(CStreamWriter* t, int i) {
+	internal unsafe static void CreateStreamAsfWriter(CStreamWriter* t, int i) {
 		*(VMSASFWriter**)((byte*)t + 48 + i * 4) = CreateAsfWriter(*(VMSASFWriterSink**)((byte*)t + 52 + i * 4));
 	}
 
 	/// <summary>
 	/// Creates the file writer's writer over its own sink at +52.
 	/// </summary>
-	internal unsafe static void sc(CFileWriter* t) {
+	internal unsafe static void CreateFileAsfWriter(CFileWriter* t) {
 		*(VMSASFWriter**)((byte*)t + 48) = CreateAsfWriter((VMSASFWriterSink*)((byte*)t + 52));
 	}
 
@@ -221,11 +221,11 @@ internal partial class Module1 {
 	/// <summary>
 	/// The duration to record: the end of the furthest sample that writer 0 took.
 	/// </summary>
-	internal unsafe static uint pv(CStreamWriter* t) {
+	internal unsafe static uint GetStreamDuration(CStreamWriter* t) {
 		return GetWriterValue(*(VMSASFWriter**)((byte*)t + 48));
 	}
 
-	internal unsafe static uint sf(CFileWriter* t) {
+	internal unsafe static uint GetFileDuration(CFileWriter* t) {
 		return GetWriterValue(*(VMSASFWriter**)((byte*)t + 48));
 	}
 

@@ -451,14 +451,15 @@ internal partial class Module1 {
 	internal unsafe static int SetStreamTimes(CStreamWriter* t) {
 		if (*((byte*)t + 66) != 0)
 		{
-			// Without a writer, ps is called first so that the duration loop has one to use.
+			// Without a writer, CreateStreamAsfWriter is called first so that the duration loop has one
+			// to use.
 			if (*(int*)((byte*)t + 48) == 0)
 			{
-				ps(t, 0);
+				CreateStreamAsfWriter(t, 0);
 			}
 			for (int i = 0; i < 1; i++)
 			{
-				int num = SetWriterDuration(*(VMSASFWriter**)((byte*)t + 48 + i * 4), (ulong)pv(t));
+				int num = SetWriterDuration(*(VMSASFWriter**)((byte*)t + 48 + i * 4), (ulong)GetStreamDuration(t));
 			}
 		}
 		int result = 0;
@@ -774,11 +775,11 @@ internal partial class Module1 {
 		{
 			if (*(int*)((byte*)t + 48) == 0)
 			{
-				sc(t);
+				CreateFileAsfWriter(t);
 			}
 			for (int i = 0; i < 1; i++)
 			{
-				int num = SetWriterDuration(*(VMSASFWriter**)((byte*)t + 48 + i * 4), (ulong)sf(t));
+				int num = SetWriterDuration(*(VMSASFWriter**)((byte*)t + 48 + i * 4), (ulong)GetFileDuration(t));
 			}
 		}
 		int result = 0;

@@ -74,11 +74,11 @@ public unsafe class WriterTests {
 		Module1.WriteFileSample(&file, 1, 10000000, 10400000, Data, 4, 1, 0);
 		Module1.WriteFileSample(&file, 1, -1, 0, Data, 4, 1, 0);
 		Assert.Equal(1, *(int*)((byte*)&file + 68));
-		Assert.Equal(1040u, Module1.sf(&file));
+		Assert.Equal(1040u, Module1.GetFileDuration(&file));
 		Assert.Equal(0, Module1.FinishFileWriter(&file));
 
 		Assert.Equal(0, Module1.CloseFileStreams(&file));
 		Module1.WriteFileSample(&file, 1, 20000000, 20400000, Data, 4, 1, 0);
-		Assert.Equal(1040u, Module1.sf(&file));
+		Assert.Equal(1040u, Module1.GetFileDuration(&file));
 	}
 }
