@@ -249,7 +249,7 @@ internal partial class Module1 {
 	/// overflows.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool qk(ATL.AtlHashTable* t, uint nBins, [MarshalAs(UnmanagedType.U1)] bool bAllocNow) {
+	internal unsafe static bool InitBins(ATL.AtlHashTable* t, uint nBins, [MarshalAs(UnmanagedType.U1)] bool bAllocNow) {
 		if (*(int*)t != 0)
 		{
 			DeleteArray(*(void**)t);
@@ -273,7 +273,7 @@ internal partial class Module1 {
 	/// Takes a node off the free list, filling the list from a new plex block when it is empty,
 	/// and pushes it at the head of bin iBin.
 	/// </summary>
-	internal unsafe static ATL.AtlHashTable.CNode* qq(ATL.AtlHashTable* t, byte key, uint iBin, uint nHash) {
+	internal unsafe static ATL.AtlHashTable.CNode* NewNode(ATL.AtlHashTable* t, byte key, uint iBin, uint nHash) {
 		if (*(int*)((byte*)t + 44) == 0)
 		{
 			uint nBlockSize = (uint)(*(int*)((byte*)t + 36));
@@ -301,7 +301,7 @@ internal partial class Module1 {
 		*bin = pNewNode;
 		if ((uint)(*(int*)((byte*)t + 4)) > (uint)(*(int*)((byte*)t + 24)) && !IsLocked(t))
 		{
-			qn(t, qp(t, (uint)(*(int*)((byte*)t + 4))));
+			Rehash(t, PickBinCount(t, (uint)(*(int*)((byte*)t + 4))));
 		}
 		return pNewNode;
 	}
@@ -309,10 +309,10 @@ internal partial class Module1 {
 	/// <summary>
 	/// Rehashes into nBins bins; 0 picks the bin count for the current count.
 	/// </summary>
-	internal unsafe static void qn(ATL.AtlHashTable* t, uint nBins) {
+	internal unsafe static void Rehash(ATL.AtlHashTable* t, uint nBins) {
 		if (nBins == 0)
 		{
-			nBins = qp(t, (uint)(*(int*)((byte*)t + 4)));
+			nBins = PickBinCount(t, (uint)(*(int*)((byte*)t + 4)));
 		}
 		if (nBins == (uint)(*(int*)((byte*)t + 8)))
 		{
@@ -320,7 +320,7 @@ internal partial class Module1 {
 		}
 		if (*(int*)t == 0)
 		{
-			qk(t, nBins, false);
+			InitBins(t, nBins, false);
 			return;
 		}
 		ATL.AtlHashTable.CNode** ppBins = (ATL.AtlHashTable.CNode**)memset(@new(nBins * 4u), 0, nBins * 4u);
@@ -346,7 +346,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// The bin count for n elements: the smallest prime, 17 or more, not below n / optimal load.
 	/// </summary>
-	internal unsafe static uint qp(ATL.AtlHashTable* t, uint n) {
+	internal unsafe static uint PickBinCount(ATL.AtlHashTable* t, uint n) {
 		uint nBins = (uint)Math.Ceiling(n / (double)(*(float*)((byte*)t + 12)));
 		for (uint p = Math.Max(nBins, 17u); ; p++)
 		{

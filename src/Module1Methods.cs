@@ -507,7 +507,7 @@ internal partial class Module1 {
 		// Rehashing now happens only when the count is outside the new bounds.
 		if (bRehashNow && ((uint)(*(int*)((byte*)t + 4)) > (uint)(*(int*)((byte*)t + 24)) || (uint)(*(int*)((byte*)t + 4)) < (uint)(*(int*)((byte*)t + 28))))
 		{
-			qn(t, qp(t, (uint)(*(int*)((byte*)t + 4))));
+			Rehash(t, PickBinCount(t, (uint)(*(int*)((byte*)t + 4))));
 		}
 	}
 
@@ -515,13 +515,13 @@ internal partial class Module1 {
 		// Bins are allocated on first insert. Failure throws E_OUTOFMEMORY.
 		if (*(int*)t == 0)
 		{
-			bool flag = qk(t, (uint)(*(int*)((byte*)t + 8)), true);
+			bool flag = InitBins(t, (uint)(*(int*)((byte*)t + 8)), true);
 			if (!flag)
 			{
 				ThrowHResult(-2147024882);
 			}
 		}
-		ATL.AtlHashTable.CNode* result = qq(t, key, iBin, nHash);
+		ATL.AtlHashTable.CNode* result = NewNode(t, key, iBin, nHash);
 		return result;
 	}
 
@@ -569,7 +569,7 @@ internal partial class Module1 {
 		// The table shrinks only when it is unlocked and below the low threshold.
 		if ((uint)(*(int*)((byte*)t + 4)) < (uint)(*(int*)((byte*)t + 28)) && !IsLocked(t))
 		{
-			qn(t, qp(t, (uint)(*(int*)((byte*)t + 4))));
+			Rehash(t, PickBinCount(t, (uint)(*(int*)((byte*)t + 4))));
 		}
 		// An empty table drops its free list and every plex block.
 		if (*(int*)((byte*)t + 4) == 0)
