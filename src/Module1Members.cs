@@ -52,7 +52,7 @@ internal partial class Module1 {
 	/// The module starts when it is first used, as a mixed module's initializer does.
 	/// </summary>
 	unsafe static Module1() {
-		b.LanguageSupport languageSupport;
+		CrtImplementationDetails.LanguageSupport languageSupport;
 		ConstructLanguageSupport(&languageSupport);
 		try
 		{
@@ -80,17 +80,17 @@ internal partial class Module1 {
 		return true;
 	}
 
-	internal unsafe static void RunInitializationSteps(b.LanguageSupport* t) {
+	internal unsafe static void RunInitializationSteps(CrtImplementationDetails.LanguageSupport* t) {
 		if (!AppDomain.CurrentDomain.IsDefaultAppDomain() && ShouldRunManagedExit())
 		{
-			ThreadState = b.Progress.State.Started;
+			ThreadState = CrtImplementationDetails.Progress.State.Started;
 			InitializeDefaultAppDomain(t);
-			ThreadState = b.Progress.State.Finished;
+			ThreadState = CrtImplementationDetails.Progress.State.Finished;
 		}
 		if (HasNativeInitialization() && !NativeInitialized)
 		{
 			SetHandleMessage((HandleSlot*)t, "The C++ module failed to load during native initialization.\n");
-			StartupState = b.Progress.State.Started;
+			StartupState = CrtImplementationDetails.Progress.State.Started;
 			if (!CanRunNativeInit())
 			{
 				ThrowModuleLoadException(GetHandleMessage((HandleSlot*)t));
@@ -98,20 +98,20 @@ internal partial class Module1 {
 			__native_startup_state = __enative_startup_state.Done;
 			OwnsNativeStartup = true;
 			NativeInitialized = true;
-			StartupState = b.Progress.State.Finished;
+			StartupState = CrtImplementationDetails.Progress.State.Finished;
 		}
 		if (HasProcessInitialization() && !ProcessInitialized)
 		{
 			SetHandleMessage((HandleSlot*)t, "The C++ module failed to load during process initialization.\n");
-			LoadState = b.Progress.State.Started;
+			LoadState = CrtImplementationDetails.Progress.State.Started;
 			_initatexit_m();
 			ProcessInitialized = true;
-			LoadState = b.Progress.State.Finished;
+			LoadState = CrtImplementationDetails.Progress.State.Finished;
 		}
 		SetHandleMessage((HandleSlot*)t, "The C++ module failed to load during appdomain initialization.\n");
-		InitState = b.Progress.State.Started;
+		InitState = CrtImplementationDetails.Progress.State.Started;
 		_initatexit_app_domain();
-		InitState = b.Progress.State.Finished;
+		InitState = CrtImplementationDetails.Progress.State.Finished;
 		ExitRegistered = 1;
 		RegisterUnloadEvents(t);
 	}

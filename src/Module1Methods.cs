@@ -19,22 +19,22 @@ internal partial class Module1 {
 	internal static int ExitOnce;
 
 	[FixedAddressValueType]
-	internal static b.Progress.State StartupState;
+	internal static CrtImplementationDetails.Progress.State StartupState;
 
 	[FixedAddressValueType]
 	internal static bool RegisteredUnload;
 
 	[FixedAddressValueType]
-	internal static b.Progress.State ThreadState;
+	internal static CrtImplementationDetails.Progress.State ThreadState;
 
 	[FixedAddressValueType]
 	internal static int ExitRegistered;
 
 	[FixedAddressValueType]
-	internal static b.Progress.State LoadState;
+	internal static CrtImplementationDetails.Progress.State LoadState;
 
 	[FixedAddressValueType]
-	internal static b.Progress.State InitState;
+	internal static CrtImplementationDetails.Progress.State InitState;
 
 	[FixedAddressValueType]
 	internal static uint __exit_list_size_app_domain;
@@ -84,29 +84,29 @@ internal partial class Module1 {
 	}
 
 	internal static void ResetLoadState() {
-		LoadState = default(b.Progress.State);
+		LoadState = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void ResetThreadState() {
-		ThreadState = default(b.Progress.State);
+		ThreadState = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void ResetInitState() {
-		InitState = default(b.Progress.State);
+		InitState = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void ResetStartupState() {
-		StartupState = default(b.Progress.State);
+		StartupState = default(CrtImplementationDetails.Progress.State);
 	}
 
-	internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* t) {
+	internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* t) {
 		// The message is set before the step so that a failure reports the stage it happened in.
 		SetHandleMessage((HandleSlot*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		InitializeDefaultAppDomainCore();
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static void RegisterUnloadEvents(b.LanguageSupport* t) {
+	internal unsafe static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* t) {
 		// Registration happens after the message is set, so a failed registration is reported with
 		// this text.
 		SetHandleMessage((HandleSlot*)t, "The C++ module failed to load during registration for the unload events.\n");
@@ -153,7 +153,7 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void CleanupAfterLoadFailure(b.LanguageSupport* t, Exception innerException) {
+	internal unsafe static void CleanupAfterLoadFailure(CrtImplementationDetails.LanguageSupport* t, Exception innerException) {
 		// Undoes the increment made in InitializeModule. Any failure during cleanup is wrapped
 		// together with the original error.
 		try
@@ -177,7 +177,7 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void InitializeModule(b.LanguageSupport* t) {
+	internal unsafe static void InitializeModule(CrtImplementationDetails.LanguageSupport* t) {
 		bool flag = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
@@ -214,12 +214,12 @@ internal partial class Module1 {
 		}
 	}
 
-	internal unsafe static b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* t) {
+	internal unsafe static CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* t) {
 		AllocHandleSlot((HandleSlot*)t);
 		return t;
 	}
 
-	internal unsafe static void DestroyLanguageSupport(b.LanguageSupport* t) {
+	internal unsafe static void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* t) {
 		FreeHandleSlot((HandleSlot*)t);
 	}
 
@@ -360,7 +360,7 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	internal static ModuleHandle GetThisModuleHandle() {
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	[DebuggerStepThrough]

@@ -91,7 +91,7 @@ internal struct CException { }
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 internal struct _RTL_CRITICAL_SECTION { }
 
-namespace b {
+namespace CrtImplementationDetails {
 	/// <summary>
 	/// Holds the GC handle of the current stage message at +0.
 	/// </summary>

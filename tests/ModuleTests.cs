@@ -21,9 +21,9 @@ public unsafe class ModuleTests {
 	[Fact]
 	public void LoadRegistersExitListsAndUnloadRunsThemOnce() {
 		Assert.Equal(1, Module1.ExitRegistered);
-		Assert.Equal(b.Progress.State.Finished, Module1.StartupState);
-		Assert.Equal(b.Progress.State.Finished, Module1.LoadState);
-		Assert.Equal(b.Progress.State.Finished, Module1.InitState);
+		Assert.Equal(CrtImplementationDetails.Progress.State.Finished, Module1.StartupState);
+		Assert.Equal(CrtImplementationDetails.Progress.State.Finished, Module1.LoadState);
+		Assert.Equal(CrtImplementationDetails.Progress.State.Finished, Module1.InitState);
 		Assert.Equal(__enative_startup_state.Done, Module1.__native_startup_state);
 		Assert.True(Module1.ProcessInitialized && Module1.NativeInitialized && Module1.OwnsNativeStartup);
 		Assert.Equal(32u, Module1.__exit_list_size_m);
