@@ -276,7 +276,7 @@ internal partial class Module1 {
 	internal unsafe static ATL.AtlHashTable.CNode* NewNode(ATL.AtlHashTable* t, byte key, uint iBin, uint nHash) {
 		if (*(int*)((byte*)t + 44) == 0)
 		{
-			uint nBlockSize = (uint)(*(int*)((byte*)t + 36));
+			uint nBlockSize = *(uint*)((byte*)t + 36);
 			uint size;
 			ATL.CAtlPlex* plex = null;
 			if (MultiplyUInt32Checked(&size, nBlockSize, (uint)sizeof(ATL.AtlHashTable.CNode)) < 0 || AddUInt32Checked(&size, size, (uint)sizeof(ATL.CAtlPlex)) < 0 || (plex = (ATL.CAtlPlex*)malloc(size)) == null)
@@ -299,9 +299,9 @@ internal partial class Module1 {
 		ATL.AtlHashTable.CNode** bin = *(ATL.AtlHashTable.CNode***)t + iBin;
 		*(ATL.AtlHashTable.CNode**)((byte*)pNewNode + 8) = *bin;
 		*bin = pNewNode;
-		if ((uint)(*(int*)((byte*)t + 4)) > (uint)(*(int*)((byte*)t + 24)) && !IsLocked(t))
+		if (*(uint*)((byte*)t + 4) > *(uint*)((byte*)t + 24) && !IsLocked(t))
 		{
-			Rehash(t, PickBinCount(t, (uint)(*(int*)((byte*)t + 4))));
+			Rehash(t, PickBinCount(t, *(uint*)((byte*)t + 4)));
 		}
 		return pNewNode;
 	}
@@ -312,9 +312,9 @@ internal partial class Module1 {
 	internal unsafe static void Rehash(ATL.AtlHashTable* t, uint nBins) {
 		if (nBins == 0)
 		{
-			nBins = PickBinCount(t, (uint)(*(int*)((byte*)t + 4)));
+			nBins = PickBinCount(t, *(uint*)((byte*)t + 4));
 		}
-		if (nBins == (uint)(*(int*)((byte*)t + 8)))
+		if (nBins == *(uint*)((byte*)t + 8))
 		{
 			return;
 		}
@@ -325,7 +325,7 @@ internal partial class Module1 {
 		}
 		ATL.AtlHashTable.CNode** ppBins = (ATL.AtlHashTable.CNode**)memset(@new(nBins * 4u), 0, nBins * 4u);
 		ATL.AtlHashTable.CNode** oldBins = *(ATL.AtlHashTable.CNode***)t;
-		for (uint i = 0; i < (uint)(*(int*)((byte*)t + 8)); i++)
+		for (uint i = 0; i < *(uint*)((byte*)t + 8); i++)
 		{
 			ATL.AtlHashTable.CNode* node = oldBins[i];
 			while (node != null)

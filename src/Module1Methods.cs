@@ -505,9 +505,9 @@ internal partial class Module1 {
 		*(float*)((byte*)t + 20) = fHiThreshold;
 		UpdateThresholds(t);
 		// Rehashing now happens only when the count is outside the new bounds.
-		if (bRehashNow && ((uint)(*(int*)((byte*)t + 4)) > (uint)(*(int*)((byte*)t + 24)) || (uint)(*(int*)((byte*)t + 4)) < (uint)(*(int*)((byte*)t + 28))))
+		if (bRehashNow && (*(uint*)((byte*)t + 4) > *(uint*)((byte*)t + 24) || *(uint*)((byte*)t + 4) < *(uint*)((byte*)t + 28)))
 		{
-			Rehash(t, PickBinCount(t, (uint)(*(int*)((byte*)t + 4))));
+			Rehash(t, PickBinCount(t, *(uint*)((byte*)t + 4)));
 		}
 	}
 
@@ -515,7 +515,7 @@ internal partial class Module1 {
 		// Bins are allocated on first insert. Failure throws E_OUTOFMEMORY.
 		if (*(int*)t == 0)
 		{
-			bool flag = InitBins(t, (uint)(*(int*)((byte*)t + 8)), true);
+			bool flag = InitBins(t, *(uint*)((byte*)t + 8), true);
 			if (!flag)
 			{
 				ThrowHResult(-2147024882);
@@ -536,7 +536,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static uint GetNodeHash(ATL.AtlHashTable.CNode* t) {
-		uint result = (uint)(*(int*)((byte*)t + 12));
+		uint result = *(uint*)((byte*)t + 12);
 		return result;
 	}
 
@@ -567,9 +567,9 @@ internal partial class Module1 {
 		*(ATL.AtlHashTable.CNode**)((byte*)t + 44) = pNode;
 		*(int*)((byte*)t + 4) = *(int*)((byte*)t + 4) - 1;
 		// The table shrinks only when it is unlocked and below the low threshold.
-		if ((uint)(*(int*)((byte*)t + 4)) < (uint)(*(int*)((byte*)t + 28)) && !IsLocked(t))
+		if (*(uint*)((byte*)t + 4) < *(uint*)((byte*)t + 28) && !IsLocked(t))
 		{
-			Rehash(t, PickBinCount(t, (uint)(*(int*)((byte*)t + 4))));
+			Rehash(t, PickBinCount(t, *(uint*)((byte*)t + 4)));
 		}
 		// An empty table drops its free list and every plex block.
 		if (*(int*)((byte*)t + 4) == 0)
@@ -588,10 +588,10 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void UpdateThresholds(ATL.AtlHashTable* t) {
-		*(uint*)((byte*)t + 24) = (uint)((double)(*(float*)((byte*)t + 20)) * (double)(float)(double)(uint)(*(int*)((byte*)t + 8)));
-		*(uint*)((byte*)t + 28) = (uint)((double)(*(float*)((byte*)t + 16)) * (double)(float)(double)(uint)(*(int*)((byte*)t + 8)));
+		*(uint*)((byte*)t + 24) = (uint)((double)*(float*)((byte*)t + 20) * (float)*(uint*)((byte*)t + 8));
+		*(uint*)((byte*)t + 28) = (uint)((double)*(float*)((byte*)t + 16) * (float)*(uint*)((byte*)t + 8));
 		// A shrink threshold below 17 is set to 0, so small tables never shrink.
-		if ((uint)(*(int*)((byte*)t + 28)) < 17u)
+		if (*(uint*)((byte*)t + 28) < 17u)
 		{
 			*(int*)((byte*)t + 28) = 0;
 		}
