@@ -61,7 +61,7 @@ internal partial class Module1 {
 	internal unsafe static int KeepAliveCookie(void* cookie) {
 		// Only keeps the call from being optimized away. The cookie is ignored and the result is
 		// always 0.
-		GC.KeepAlive(2147483647);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 
@@ -142,9 +142,9 @@ internal partial class Module1 {
 		{
 			// The decrement is taken before the callback, so that only the last module instance to
 			// leave runs the final teardown.
-			bool flag = Interlocked.Decrement(ref ModuleCount) == 0;
+			bool lastInstance = Interlocked.Decrement(ref ModuleCount) == 0;
 			_app_exit_callback();
-			if (flag)
+			if (lastInstance)
 			{
 				UninitializeProcess();
 			}
@@ -158,9 +158,9 @@ internal partial class Module1 {
 		// together with the original error.
 		try
 		{
-			bool flag = Interlocked.Decrement(ref ModuleCount) == 0;
+			bool lastInstance = Interlocked.Decrement(ref ModuleCount) == 0;
 			RunAppExitCallback();
-			if (flag)
+			if (lastInstance)
 			{
 				UninitializeProcess();
 			}
@@ -178,18 +178,18 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal unsafe static void InitializeModule(CrtImplementationDetails.LanguageSupport* t) {
-		bool flag = false;
+		bool countRaised = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
 			SetHandleMessage((HandleSlot*)t, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			// The increment runs in a finally block inside a constrained region, so a thread abort
-			// cannot leave the count and the flag out of step.
+			// cannot leave the count and countRaised out of step.
 			try {} finally
 			{
 				Interlocked.Increment(ref ModuleCount);
-				flag = true;
+				countRaised = true;
 			}
 			RunInitializationSteps(t);
 		}
@@ -197,16 +197,15 @@ internal partial class Module1 {
 		{
 			// Cleanup runs only if the count was raised. Otherwise the decrement would unbalance
 			// it.
-			if (flag)
+			if (countRaised)
 			{
 				CleanupAfterLoadFailure(t, null);
 			}
 			ThrowModuleLoadException(GetHandleMessage((HandleSlot*)t), null);
 		}
-		catch (Exception ex2)
+		catch (Exception exception)
 		{
-			Exception exception = ex2;
-			if (flag)
+			if (countRaised)
 			{
 				CleanupAfterLoadFailure(t, exception);
 			}
@@ -227,8 +226,7 @@ internal partial class Module1 {
 	internal unsafe static HandleSlot* AllocHandleSlot(HandleSlot* t) {
 		// An empty normal handle is allocated. Its target is later set to the current stage
 		// message.
-		IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-		*(int*)t = ptr.ToInt32();
+		*(int*)t = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
 		return t;
 	}
 
@@ -259,9 +257,8 @@ internal partial class Module1 {
 	internal unsafe static ValueType GetHandleValue() {
 		if (HandleValue != null)
 		{
-			nint value = new IntPtr(HandleValue);
 			// Only a non-null pointer is turned into a handle. Otherwise this returns null.
-			return (ValueType)GCHandle.FromIntPtr(value);
+			return GCHandle.FromIntPtr((IntPtr)HandleValue);
 		}
 		return null;
 	}
@@ -278,9 +275,8 @@ internal partial class Module1 {
 		// ReleaseInitDepth lowers.
 		if (!HasHandle())
 		{
-			object obj = new object();
 			HandleValue = null;
-			SetHandleObject(obj);
+			SetHandleObject(new object());
 			InitDepth = 0;
 		}
 		InitDepth++;
@@ -329,14 +325,12 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m() {
-		bool flag = true;
 		int result = 0;
-		if (EnsureAndCheckHandle() == flag)
+		if (EnsureAndCheckHandle())
 		{
 			// 128 bytes hold 32 four-byte entries, which matches the size 32. Both begin and end
 			// start at the same encoded pointer, so the list starts empty.
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_m = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
+			__onexitbegin_m = _encode_pointer(Marshal.AllocHGlobal(128).ToPointer());
 			__onexitend_m = __onexitbegin_m;
 			__exit_list_size_m = 32u;
 			result = 1;
@@ -346,12 +340,10 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain() {
-		bool flag = true;
 		// Same layout as _initatexit_m, but returns 1 even when the handle check fails.
-		if (EnsureAndCheckHandle() == flag)
+		if (EnsureAndCheckHandle())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
+			__onexitbegin_app_domain = _encode_pointer(Marshal.AllocHGlobal(128).ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}
@@ -373,7 +365,7 @@ internal partial class Module1 {
 
 	internal unsafe static void SetStreamNumber(VMSASFAttribute* t, ushort streamNum) {
 		// Stream numbers from 0 to 126 are stored. Any other value is written as 0.
-		if ((int)streamNum >= 0 && (int)streamNum < 127)
+		if (streamNum < 127)
 		{
 			*(ushort*)((byte*)t + 32) = streamNum;
 		}
@@ -425,22 +417,21 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static int WriteStreamSample(CStreamWriter* t, byte StreamId, long tStart, long tEnd, byte* pBuffer, int dataLength, int bIsIFrame, int bDiscon) {
-		int num;
 		// The write happens only when the enable byte is set, the first writer exists and the
 		// start time is non-negative. Non-short-circuit & evaluates all three.
 		if ((*((byte*)t + 66) != 0) & (*(int*)((byte*)t + 48) != 0) & (tStart >= 0))
 		{
-			for (num = 0; num < 1; num++)
+			for (int i = 0; i < 1; i++)
 			{
-				long num2 = tEnd - tStart;
+				long duration = tEnd - tStart;
 				// A zero duration is passed as uint.MaxValue. Example: start 20000 and end 20000
 				// give duration 4294967295 and time 2.
-				if (num2 == 0L)
+				if (duration == 0L)
 				{
-					num2 = 4294967295L;
+					duration = uint.MaxValue;
 				}
 				// A start time of 10,000,000 in 100-ns units becomes 1000, which is milliseconds.
-				int hr = WriteSample(*(VMSASFWriter**)((byte*)t + 48 + num * 4), StreamId, (uint)(tStart / 10000), (uint)num2, (byte)bIsIFrame, (void*)pBuffer, (uint)dataLength);
+				WriteSample(*(VMSASFWriter**)((byte*)t + 48 + i * 4), StreamId, (uint)(tStart / 10000), (uint)duration, (byte)bIsIFrame, pBuffer, (uint)dataLength);
 			}
 			*(int*)((byte*)t + 56) = *(int*)((byte*)t + 56) + 1;
 		}
@@ -515,29 +506,25 @@ internal partial class Module1 {
 		// Bins are allocated on first insert. Failure throws E_OUTOFMEMORY.
 		if (*(int*)t == 0)
 		{
-			bool flag = InitBins(t, *(uint*)((byte*)t + 8), true);
-			if (!flag)
+			if (!InitBins(t, *(uint*)((byte*)t + 8), true))
 			{
 				ThrowHResult(-2147024882);
 			}
 		}
-		ATL.AtlHashTable.CNode* result = NewNode(t, key, iBin, nHash);
-		return result;
+		return NewNode(t, key, iBin, nHash);
 	}
 
 	internal unsafe static uint GetElementHash(byte* element) {
-		uint num = *element;
-		return num;
+		return *element;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool CompareElements(byte* element1, byte* element2) {
-		return (((byte)((*element1 == *element2) ? 1 : 0) != 0) ? 1 : 0) != 0;
+		return *element1 == *element2;
 	}
 
 	internal unsafe static uint GetNodeHash(ATL.AtlHashTable.CNode* t) {
-		uint result = *(uint*)((byte*)t + 12);
-		return result;
+		return *(uint*)((byte*)t + 12);
 	}
 
 	/// <summary>
@@ -553,13 +540,11 @@ internal partial class Module1 {
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsLocked(ATL.AtlHashTable* t) {
-		bool result = ((*(int*)((byte*)t + 32) != 0) ? 1 : 0) != 0;
-		return result;
+		return *(int*)((byte*)t + 32) != 0;
 	}
 
 	internal unsafe static void FreeNode(ATL.AtlHashTable* t, ATL.AtlHashTable.CNode* pNode) {
-		int num = ((pNode != null) ? 1 : 0);
-		if (num == 0)
+		if (pNode == null)
 		{
 			ThrowHResult(-2147467259);
 		}
@@ -614,7 +599,7 @@ internal partial class Module1 {
 		{
 			// The next pointer is read before free, because the block holding it is released.
 			ATL.CAtlPlex* next = *(ATL.CAtlPlex**)ptr;
-			free((void*)ptr);
+			free(ptr);
 			ptr = next;
 		}
 	}
@@ -623,28 +608,26 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void* @new(uint _0, void* _Where) {
-		void* ptr = _Where;
-		return ptr;
+		return _Where;
 	}
 
 	internal unsafe static void* GetPlexData(ATL.CAtlPlex* t) {
 		// Data follows the 4-byte next pointer at the head of the block.
-		void* ptr = (void*)((nint)t + 4);
-		return ptr;
+		return (byte*)t + 4;
 	}
 
 	internal unsafe static int MultiplyUInt32Checked(uint* piResult, uint iLeft, uint iRight) {
 		int result;
-		ulong num = (ulong)iLeft * (ulong)iRight;
+		ulong product = (ulong)iLeft * iRight;
 		// The product is formed in 64 bits, so overflow is caught. Example: 65536 * 65536 gives
 		// E_INVALIDARG.
-		if (num > uint.MaxValue)
+		if (product > uint.MaxValue)
 		{
 			result = -2147024809;
 		}
 		else
 		{
-			*piResult = (uint)num;
+			*piResult = (uint)product;
 			result = 0;
 		}
 		return result;
@@ -678,14 +661,11 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static int IsEqualGUID(_GUID* rguid1, _GUID* rguid2) {
-		int num = ((memcmp((void*)rguid1, (void*)rguid2, 16u) == 0) ? 1 : 0);
-		int result = num;
-		return result;
+		return memcmp(rguid1, rguid2, (uint)sizeof(_GUID)) == 0 ? 1 : 0;
 	}
 
 	internal unsafe static int AreGuidsEqual(_GUID* guidOne, _GUID* guidOther) {
-		int result = IsEqualGUID(guidOne, guidOther);
-		return result;
+		return IsEqualGUID(guidOne, guidOther);
 	}
 
 	internal unsafe static int DeleteLock(ATL.CComCriticalSection* t) {
@@ -751,18 +731,17 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static int WriteFileSample(CFileWriter* t, byte StreamId, long tStart, long tEnd, byte* pBuffer, int dataLength, int bIsIFrame, int bDiscon) {
-		int num;
 		// Same rule as WriteStreamSample, with the enable flag at +78 and the sample count at +68.
 		if ((*((byte*)t + 78) != 0) & (*(int*)((byte*)t + 48) != 0) & (tStart >= 0))
 		{
-			for (num = 0; num < 1; num++)
+			for (int i = 0; i < 1; i++)
 			{
-				long num2 = tEnd - tStart;
-				if (num2 == 0L)
+				long duration = tEnd - tStart;
+				if (duration == 0L)
 				{
-					num2 = 4294967295L;
+					duration = uint.MaxValue;
 				}
-				int hr = WriteSample(*(VMSASFWriter**)((byte*)t + 48 + num * 4), StreamId, (uint)(tStart / 10000), (uint)num2, (byte)bIsIFrame, (void*)pBuffer, (uint)dataLength);
+				WriteSample(*(VMSASFWriter**)((byte*)t + 48 + i * 4), StreamId, (uint)(tStart / 10000), (uint)duration, (byte)bIsIFrame, pBuffer, (uint)dataLength);
 			}
 			*(int*)((byte*)t + 68) = *(int*)((byte*)t + 68) + 1;
 		}
