@@ -52,14 +52,14 @@ internal partial class Module1 {
 	/// exception that caused it as the inner one.
 	/// </summary>
 	public static void ThrowModuleLoadException(
-		string _0,
-		System.Exception _1) {
-		throw new Exception(_0, _1);
+		string message,
+		System.Exception innerException) {
+		throw new Exception(message, innerException);
 	}
 
 	public static void ThrowModuleLoadException(
-		string _0) {
-		throw new Exception(_0);
+		string message) {
+		throw new Exception(message);
 	}
 
 	/// <summary>
@@ -76,18 +76,18 @@ internal partial class Module1 {
 	/// failure reach the caller.
 	/// </summary>
 	public static void ThrowNestedModuleLoadException(
-		System.Exception _0,
-		System.Exception _1) {
-		throw new AggregateException("The C++ module failed to load, and the cleanup after the failure failed too.\n", Array.FindAll(new[] { _0, _1 }, e => e != null));
+		System.Exception innerException,
+		System.Exception cleanupException) {
+		throw new AggregateException("The C++ module failed to load, and the cleanup after the failure failed too.\n", Array.FindAll(new[] { innerException, cleanupException }, e => e != null));
 	}
 
 	/// <summary>
 	/// The handler is raised when the app domain unloads. OnAppDomainUnload is registered here.
 	/// </summary>
 	public static void RegisterModuleUninitializer(
-		System.EventHandler _0) {
-		AppDomain.CurrentDomain.DomainUnload += _0;
-		AppDomain.CurrentDomain.ProcessExit += _0;
+		System.EventHandler handler) {
+		AppDomain.CurrentDomain.DomainUnload += handler;
+		AppDomain.CurrentDomain.ProcessExit += handler;
 	}
 
 	/// <summary>
