@@ -3,7 +3,7 @@
 # runs the tests (./run.sh test) or the example (./run.sh example) in a 32-bit Mono.
 set -euo pipefail
 cd "$(dirname "$0")"
-job=${1:-test}
+command=${1:-test}
 out=$PWD/build
 case "$(uname -m)" in
 	x86_64|i?86) arch=i386 cc=i686-linux-gnu-gcc ;;
@@ -36,7 +36,7 @@ fi
 "$cc" -shared -fPIC -O2 -Wall -o "$out/bin/libProgramNative.so" stubs/*.c
 
 run() { "$mono" --config "$out/mono/config" "$@"; }
-if [ "$job" = example ]; then
+if [ "$command" = example ]; then
 	run "$out/bin/Example.exe"
 else
 	packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
