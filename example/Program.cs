@@ -52,7 +52,7 @@ internal static unsafe class Example {
 		{
 			byte key = (byte)(i * 7);
 			uint hash = Module1.GetElementHash(&key);
-			Module1.GetOrCreateNode(&map, key, hash % (uint)*(int*)((byte*)&map + 8), hash);
+			Module1.GetOrCreateNode(&map, key, hash % *(uint*)((byte*)&map + 8), hash);
 		}
 		Console.WriteLine($"  GetOrCreateNode for 40 keys: {*(int*)((byte*)&map + 4)} nodes in {*(int*)((byte*)&map + 8)} bins");
 		Module1.SetLoadFactors(&map, 0.75f, 0.5f, 0.75f, true);
